@@ -390,7 +390,7 @@ public class GameManager : MonoBehaviour {
 
                 if (isGamePhase(Phase.ENDLESS))
                 {
-                    endless_curscore = coins*5;
+                    endless_curscore = levelcoins*5;
                     endless_bestscore = PlayerPrefs.GetInt("endless_bestscore", 0);
 
 
@@ -912,6 +912,7 @@ public class GameManager : MonoBehaviour {
         loadcoins();
 
         levelcoins = 0;
+        arcadetime = 0f;
 
         boosttimer = 0f;
         boost_limiter = 10f;

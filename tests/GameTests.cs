@@ -1,0 +1,2 @@
+using Xunit;
+public class GameTests { [Fact] public void Nothing() { } }
