@@ -112,7 +112,8 @@ public class GameTests
     public void TapOrFFlipsTheHeroToTheOtherPath()
     {
         launch();
-        startlevel(1);
+        startlevel(23);
+        Assert.Equal(6, GameObject.Find("Main Camera").GetComponent<Camera>().orthographicSize);
         Assert.Equal("PathGreen", gm.hero.path.name);
         run("key F", "wait 0.1");
         Assert.Equal("PathBlue", gm.hero.path.name);
@@ -305,6 +306,7 @@ public class GameTests
         int coins = gm.coins;
         run("tap GameManager.buy 1", "tap GameManager.restore");
         Assert.Contains("OnPurchaseFailed", log.ToString());
+        Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log.ToString());
         Assert.Equal(coins, gm.coins);
 
         gm.iap.ProcessPurchase(new PurchaseEventArgs(new Product("fc_packof1000coins")));
