@@ -344,16 +344,15 @@ namespace UnityEngine
                 {
                     object v = f.GetValue(from);
                     if (v is Object o && map.ContainsKey(o)) v = map[o];
-                    else if (v is Object[] a) v = a.Select(x => x is object && map.ContainsKey(x) ? map[x] : x).ToArray().convert(a.GetType());
+                    else if (v is Object[] a)
+                    {
+                        var items = (Object[])a.Clone();
+                        for (int i = 0; i < items.Length; i++)
+                            if (items[i] is object && map.ContainsKey(items[i])) items[i] = map[items[i]];
+                        v = items;
+                    }
                     f.SetValue(to, v);
                 }
-        }
-
-        static Array convert(this Object[] items, Type type)
-        {
-            var a = Array.CreateInstance(type.GetElementType(), items.Length);
-            Array.Copy(items, a, items.Length);
-            return a;
         }
     }
 }
