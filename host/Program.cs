@@ -1,6 +1,7 @@
 // The start: launches the game's scene and reads a player's commands, one a line, until the input
-// ends: tap OBJECT.METHOD [ARG], set OBJECT.FIELD VALUE, key NAME, wait SECONDS, show.
+// ends, and then quits the game: tap OBJECT.METHOD [ARG], set OBJECT.FIELD VALUE, key NAME, wait SECONDS, show.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -14,6 +15,7 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
             Run(line);
+        Application.Quit();
     }
 
     public static void Run(string line)
@@ -80,12 +82,28 @@ public static class Program
         var ui = UnityEngine.Object.FindObjectOfType<UImanager>();
         GameObject popup = ui.current_popup != null && ui.current_popup.activeSelf ? ui.current_popup : null;
         Console.WriteLine("screen: " + ui.current_panel?.name + ", popup: " + (popup?.name ?? "none"));
-        foreach (var g in new[] { ui.current_panel, popup }.Where(g => g != null))
+        var tutorial = UnityEngine.Object.FindObjectOfType<TutorialKit>();
+        foreach (var g in new[] { ui.current_panel, popup, tutorial?.panel }.Where(g => g != null && g.activeInHierarchy))
         {
             foreach (var t in g.GetComponentsInChildren<Text>().Where(t => t.gameObject.activeInHierarchy))
                 Console.WriteLine("  " + t.transform.parent.name + "/" + t.name + ": " + t.text);
             foreach (var i in g.GetComponentsInChildren<Image>().Where(i => i.gameObject.activeInHierarchy))
                 Console.WriteLine("  [" + i.transform.parent.name + "/" + i.name + "]");
         }
+        board(UnityEngine.Object.FindObjectOfType<GameManager>());
+    }
+
+    // While a level runs: the hero's path, nearest node and skin, the nodes that hold a coin and
+    // the node nearest each trap shown, by the names Path gives its nodes.
+    static void board(GameManager gm)
+    {
+        if (!(gm.isGamePhase(GameManager.Phase.ARCADE) || gm.isGamePhase(GameManager.Phase.ENDLESS) || gm.isGamePhase(GameManager.Phase.PAUSE)) || gm.hero.path == null)
+            return;
+        string list(IEnumerable<string> names) => names.Any() ? string.Join(", ", names) : "none";
+        string nearest(Vector3 at, IEnumerable<Node> nodes) => nodes.OrderBy(n => Vector3.Distance(n.transform.position, at)).First().name;
+        var all = gm.level.current_level.GetComponentsInChildren<Path>().SelectMany(p => p.node);
+        Console.WriteLine("  board: hero (" + gm.hero.sprite.GetComponent<SpriteRenderer>().sprite.name + ") on " + gm.hero.path.name + " at " + nearest(gm.hero.transform.position, gm.hero.path.node)
+            + "; coins " + list(gm.spawner.coinnode.Select(n => n.name))
+            + "; traps " + list(gm.spawner.activetraps.Where(t => t.gameObject.activeSelf).Select(t => nearest(t.transform.position, all))));
     }
 }

@@ -52,11 +52,13 @@ namespace UnityEngine
 
         public static void ShowLeaderboardUI()
         {
+            Debug.Log(best.Count == 0 ? "Leaderboards: none posted yet" : "Leaderboards:");
             foreach (var p in best) Debug.Log("Leaderboard " + p.Key + ": " + p.Value);
         }
 
         public static void ShowAchievementsUI()
         {
+            Debug.Log(achievements.Count == 0 ? "Achievements: none unlocked yet" : "Achievements:");
             foreach (var a in achievements) Debug.Log("Achievement " + a);
         }
     }

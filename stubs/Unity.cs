@@ -145,6 +145,8 @@ namespace UnityEngine
         public static int loadedLevel => 0;
         public static void OpenURL(string url) => Debug.Log("Open URL: " + url);
         public static void LoadLevel(int index) => Engine.Load();
+        // As the app quits, the preferences set since the last Save go to disk.
+        public static void Quit() => PlayerPrefs.Save();
     }
 
     public static class Debug
