@@ -130,8 +130,11 @@ namespace UnityEngine
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<string> request;
 
+        // The WWW_SERVER environment variable, when set, takes the place of the URL's scheme and host.
         public WWW(string url)
         {
+            string server = Environment.GetEnvironmentVariable("WWW_SERVER");
+            if (!string.IsNullOrEmpty(server)) url = server.TrimEnd('/') + new Uri(url).PathAndQuery;
             request = Task.Run(async () => { try { return await http.GetStringAsync(url); } catch (Exception) { return ""; } });
         }
 

@@ -331,6 +331,46 @@ public class GameTests
     }
 
     [Fact]
+    public void ExternalPropertiesServedFromThisMachineOverrideTheDefaults()
+    {
+        var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        free.Start();
+        string server = "http://localhost:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        var listener = new System.Net.HttpListener();
+        listener.Prefixes.Add(server);
+        listener.Start();
+        System.Threading.Tasks.Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                var c = await listener.GetContextAsync();
+                c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("version=2\nfreecoins_reward=70\n"));
+                c.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("WWW_SERVER", server);
+        try
+        {
+            launch();
+            // The served answer comes in real time, while frames run on.
+            for (int i = 0; i < 500 && !log.ToString().Contains("Version : 2"); i++)
+            {
+                System.Threading.Thread.Sleep(10);
+                Engine.Frame();
+            }
+            int coins = gm.coins;
+            run("tap GameManager.LoadAdForFreeCoins", "wait 0.1");
+            Assert.Equal(coins + 70, gm.coins);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("WWW_SERVER", null);
+            listener.Stop();
+        }
+    }
+
+    [Fact]
     public void EndlessAchievementsAtThirtyAndFiftyCoinsShowOnTheAchievementsScreen()
     {
         launch();
