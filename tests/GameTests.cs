@@ -353,10 +353,11 @@ public class GameTests
         try
         {
             launch();
-            // The served answer comes in real time, while frames run on.
-            for (int i = 0; i < 500 && !log.ToString().Contains("Version : 2"); i++)
+            // The served answer comes in real time and must land after the last launch's defaults; the frames that run meanwhile are as many each time.
+            for (int i = 0; i < 500; i++)
             {
-                System.Threading.Thread.Sleep(10);
+                if (log.ToString().LastIndexOf("Version : 2") < log.ToString().LastIndexOf("Version : 1"))
+                    System.Threading.Thread.Sleep(10);
                 Engine.Frame();
             }
             int coins = gm.coins;
