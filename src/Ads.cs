@@ -97,8 +97,8 @@ public class Ads : MonoBehaviour {
     }
 
     public bool isReviveAdReady() {
-        // This checks the default placement rather than "rewardedVideo".
-        return Advertisement.IsReady();
+        // This checks the placement that showReviveAd plays.
+        return Advertisement.IsReady("rewardedVideo");
     }
 
     public void showReviveAd() {

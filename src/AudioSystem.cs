@@ -24,6 +24,9 @@ public class AudioSystem : MonoBehaviour {
 	public AudioClip win;
 	public AudioClip _click;
 	public bool isGame;
+	// The fade running and the direction it was started in, so that Update starts one only on a change.
+	IEnumerator fade;
+	bool fadeGame;
 
     public void setIsGame(bool value) {
         isGame = value;
@@ -49,15 +52,18 @@ public class AudioSystem : MonoBehaviour {
 	}
 
     /// <summary>
-    /// A fade coroutine starts every frame that sound is on, in the direction set by isGame.
+    /// While sound is on, a fade coroutine starts in the direction set by isGame whenever that
+    /// direction changes, stopping the one before it.
     /// </summary>
     void Update() {
-        if (isEnabled) {
+        if (isEnabled && (fade == null || fadeGame != isGame)) {
+            if (fade != null) StopCoroutine(fade);
+            fadeGame = isGame;
             if (isGame) {
-                StartCoroutine(bg_off());
+                StartCoroutine(fade = bg_off());
             }
             else {
-                StartCoroutine(bg_on());
+                StartCoroutine(fade = bg_on());
             }
         }
     }
@@ -112,13 +118,14 @@ public class AudioSystem : MonoBehaviour {
         if (isEnabled) {
             audio.volume = 1;
             bgaudio.volume = 1;
+            fade = null;
             PlayerPrefs.SetInt("sounds", 1);
         }
         else {
             audio.volume = 0;
             bgaudio.volume = 0;
-            // Fades do not run while sound is off, so the music stays stopped until a toggle back
-            // on lets bg_on restart it.
+            // Fades do not start while sound is off, so the music stays stopped until a toggle back
+            // on lets a new bg_on restart it.
             bgaudio.Stop();
             PlayerPrefs.SetInt("sounds", 0);
         }

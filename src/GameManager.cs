@@ -517,7 +517,7 @@ public class GameManager : MonoBehaviour {
 
     public void LoadLevelSelectFromGameOver()
     {
-        ev.throwevent("Open_Character_Screen_GameOver", current_level_id);
+        ev.throwevent("Open_Level_Select_GameOver", current_level_id);
         LoadLevelSelect();
     }
 
@@ -594,13 +594,13 @@ public class GameManager : MonoBehaviour {
     public void LoadCharacterFromMenu()
     {
         ev.throwevent("MM_OpenCharacter");
-        LoadCharacter();
+        load(8);
     }
 
     public void LoadCharacterFromGameOver()
     {
         ev.throwevent("Open_Character_Screen_GameOver", current_level_id);
-        LoadCharacter();
+        load(8);
     }
 
     public void LoadStore()
@@ -888,7 +888,7 @@ public class GameManager : MonoBehaviour {
         coins_for_increase_traps = storage.get("coins_for_increase_traps");
         revive_frequency = storage.get("revive_frequency");
         ads.ad_frequency = storage.get("ad_interstitial_frequency");
-        hero.flipspeed = (storage.get("flipspeed")/100);
+        hero.flipspeed = (storage.get("flipspeed")/100f);
     }
 
     public void update_boost()
@@ -915,7 +915,7 @@ public class GameManager : MonoBehaviour {
         arcadetime = 0f;
 
         boosttimer = 0f;
-        boost_limiter = 10f;
+        boost_limiter = storage.get("boost_limiter");
 
         hero.resettargetscale();
         ui.setSliderValue(0);

@@ -44,8 +44,11 @@ public class Storage : MonoBehaviour
     {
         WWW www = new WWW(linkToExternal);
         yield return www;
-        SetValues(www.text, "www");
-        GetComponent<GameManager>().updateValues();
+        if (string.IsNullOrEmpty(www.error))
+        {
+            SetValues(www.text, "www");
+            GetComponent<GameManager>().updateValues();
+        }
     }
 
     //Получить целочисленное свойство

@@ -15,7 +15,6 @@ namespace UnityEngine.Advertisements
     {
         static bool initialized;
         public static void Initialize(string gameId, bool testMode) => initialized = true;
-        public static bool IsReady() => initialized;
         public static bool IsReady(string placementId) => initialized;
 
         public static void Show(string placementId, ShowOptions options)

@@ -129,17 +129,19 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<string> request;
+        string failure;
 
         // The WWW_SERVER environment variable, when set, takes the place of the URL's scheme and host.
         public WWW(string url)
         {
             string server = Environment.GetEnvironmentVariable("WWW_SERVER");
             if (!string.IsNullOrEmpty(server)) url = server.TrimEnd('/') + new Uri(url).PathAndQuery;
-            request = Task.Run(async () => { try { return await http.GetStringAsync(url); } catch (Exception) { return ""; } });
+            request = Task.Run(async () => { try { return await http.GetStringAsync(url); } catch (Exception e) { failure = e.Message; return ""; } });
         }
 
         public bool isDone => request.IsCompleted;
         public string text => isDone ? request.Result : "";
+        public string error => isDone ? failure : null;
     }
 
     public static class Application

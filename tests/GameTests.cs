@@ -112,13 +112,19 @@ public class GameTests
     public void TapOrFFlipsTheHeroToTheOtherPath()
     {
         launch();
+        PlayerPrefs.SetInt("flipspeed", 450);
+        PlayerPrefs.SetInt("boost_limiter", 1);
+        gm.updateValues();
         startlevel(23);
+        Assert.Equal(4.5f, gm.hero.flipspeed);
         Assert.Equal(6, GameObject.Find("Main Camera").GetComponent<Camera>().orthographicSize);
         Assert.Equal("PathGreen", gm.hero.path.name);
         run("key F", "wait 0.1");
         Assert.Equal("PathBlue", gm.hero.path.name);
         run("tap Hero.tryingtiflip", "wait 0.1");
         Assert.Equal("PathGreen", gm.hero.path.name);
+        run("wait 0.5");
+        Assert.True(gm.hero.speed > gm.hero.StartSpeed);
     }
 
     [Fact]
@@ -271,6 +277,11 @@ public class GameTests
         Assert.False(gm.aus.isEnabled);
         run("tap GameManager.SoundSwitch");
         Assert.True(gm.aus.isEnabled);
+        // The music plays again after a switch off and on and, in a level, fades out one step a frame.
+        run("wait 0.1", "tap GameManager.SoundSwitch", "tap GameManager.SoundSwitch");
+        startlevel(1);
+        Assert.True(gm.aus.bgaudio.isPlaying);
+        Assert.InRange(gm.aus.bgaudio.volume, 0.95f, 0.99f);
         run("tap GameManager.OpenFacebookLink", "tap GameManager.OpenTwitterLink", "tap GameManager.OpenMoreGamesLink");
         Assert.Equal(3, log.ToString().Split("Open URL: ").Length - 1);
     }
