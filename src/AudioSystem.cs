@@ -17,7 +17,7 @@ public class AudioSystem : MonoBehaviour {
 	public AudioClip menu;
 
 	public AudioClip _flip;
-	public AudioClip _soundname;
+	public AudioClip _goodjob;
 	public AudioClip _coin;
 	public AudioClip _death;
 	public AudioClip skinunlock;
@@ -137,7 +137,7 @@ public class AudioSystem : MonoBehaviour {
         Debug.Log(s);
     }
 
-	public void soundname() {
-		audio.PlayOneShot(_soundname);
+	public void goodjob() {
+		audio.PlayOneShot(_goodjob);
 	}
 }

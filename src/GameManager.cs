@@ -664,7 +664,7 @@ public class GameManager : MonoBehaviour {
         ui.loadGJPopup();
         hero.hide();
 
-        aus.soundname();
+        aus.goodjob();
     }
 
     public void hidepopup()
