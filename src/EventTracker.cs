@@ -9,8 +9,7 @@ using UnityEngine.Analytics;
 public class EventTracker : MonoBehaviour {
 
 	public void throwevent(string name, object extra) {
-		string eventname = name;
-		Analytics.CustomEvent(eventname, new Dictionary<string, object> {
+		Analytics.CustomEvent(name, new Dictionary<string, object> {
 			{ "value", extra }
 		});
 	}

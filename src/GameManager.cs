@@ -318,7 +318,7 @@ public class GameManager : MonoBehaviour {
                 ads.RequestBanner();
 
                 max_coins_per_level = storage.get("max_coins_per_level");
-                spawner.setMaxCoins((max_coins_per_level));
+                spawner.setMaxCoins(max_coins_per_level);
                 coins_for_level = storage.get("coins_for_level_" + current_level_id);
                 ui.setSliderMaxValue(coins_for_level);
 

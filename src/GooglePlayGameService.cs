@@ -61,10 +61,7 @@ public class GooglePlayGameService : MonoBehaviour {
     {
         if (signed)
         {
-            string androidid = string.Empty;
-            androidid = keys[id].androidkey;
-
-            Social.ReportProgress(androidid, 100.0f, (bool success) => {
+            Social.ReportProgress(keys[id].androidkey, 100.0f, (bool success) => {
                 return;
             });
 

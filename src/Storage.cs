@@ -34,7 +34,7 @@ public class Storage : MonoBehaviour
     //Инициализация значений из файла в Resources (Default)
     void SetFromDefault()
     {
-        TextAsset file = (TextAsset)Resources.Load("prop") as TextAsset;
+        TextAsset file = (TextAsset)Resources.Load("prop");
         SetValues(file.text, "default");
         GetComponent<GameManager>().updateValues();
     }
