@@ -23,7 +23,7 @@ public class Node : MonoBehaviour
 
     public bool setTrap(GameObject trapfab, Vector3 hero, List<Node> nodes)
     {
-        if (!isCoin() && Vector3.Distance(transform.position, transform.parent.position) > 0.1f && Vector3.Distance(transform.position, hero) > 1 && isClose(nodes) > 1)
+        if (!isCoin() && Vector3.Distance(transform.position, transform.parent.position) > 0.1f && Vector3.Distance(transform.position, hero) > 1 && nearestDistance(nodes) > 1)
         {
             trap = (GameObject)Instantiate(trapfab, transform.position, Quaternion.Euler(new Vector3(0, 0, angle)));
             trap.transform.parent = gameObject.transform;
@@ -35,7 +35,7 @@ public class Node : MonoBehaviour
 
     public bool setCoin(GameObject coinfab, List<Node> coinnodes, List<Trap> activetraps, List<Trap> freetraps, Vector3 hero)
     {
-        if (!isCoin() && path != null && Vector3.Distance(transform.position, transform.parent.position) > 0.1f && isClose(coinnodes) > 0.5f && isClose(activetraps) > 0.5f && isClose(freetraps) > 0.5f && Vector3.Distance(transform.position, hero) > 1 && GetComponent<Path>() == null)
+        if (!isCoin() && path != null && Vector3.Distance(transform.position, transform.parent.position) > 0.1f && nearestDistance(coinnodes) > 0.5f && nearestDistance(activetraps) > 0.5f && nearestDistance(freetraps) > 0.5f && Vector3.Distance(transform.position, hero) > 1 && GetComponent<Path>() == null)
         {
             coin = (GameObject)Instantiate(coinfab, transform.position, Quaternion.Euler(new Vector3(0, 0, angle)));
             coin.transform.Translate(Vector3.up * 0.08f * path.direct,Space.Self);
@@ -63,7 +63,7 @@ public class Node : MonoBehaviour
         return (coin != null);
     }
 
-    float isClose(List<Node> nodes)
+    float nearestDistance(List<Node> nodes)
     {
         float d = float.PositiveInfinity;
         Vector3 t = transform.position;
@@ -77,13 +77,13 @@ public class Node : MonoBehaviour
 
     }
 
-    float isClose(List<Trap> nodes)
+    float nearestDistance(List<Trap> traps)
     {
         float d = float.PositiveInfinity;
         Vector3 t = transform.position;
-        foreach (Trap n in nodes)
+        foreach (Trap tr in traps)
         {
-            float l = Vector3.Distance(n.transform.position, t);
+            float l = Vector3.Distance(tr.transform.position, t);
             if (l < d)
                 d = l;
         }
